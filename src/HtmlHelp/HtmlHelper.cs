@@ -83,7 +83,6 @@ namespace Framework.Utility.HtmlHelp
                 tb.AppendAttribute(htmlAttributes);
                 return tb.EndTag(HttpUtility.HtmlEncode(_nameValue));
             }
-            _nameValue = HttpUtility.HtmlEncode(_nameValue);
             tb = new TagBuilder("input");
             tb.AppendAttribute("name", name);
             tb.DecisionAttribute("id", name, htmlAttributes);

@@ -13,12 +13,12 @@ namespace Framework.Utility.HtmlHelp
         //SelectList
         public static string SelectList<EnumType>(this HtmlHelper html, string name, HtmlAttribute htmlAttributes)
         {
-            return html.SelectList<EnumType>(name, htmlAttributes, null, null);
+            return html.SelectList<EnumType>(name, htmlAttributes, (IEnumerable<SelectListItem>)null, null);
         }
 
         public static string SelectList<EnumType>(this HtmlHelper html, string name)
         {
-            return html.SelectList<EnumType>(name, null, null, null);
+            return html.SelectList<EnumType>(name, null, (IEnumerable<SelectListItem>)null, null);
         }
 
         public static string SelectList<EnumType>(this HtmlHelper html, string name, HtmlAttribute htmlAttributes, params SelectListItem[] appendBefore)
@@ -70,7 +70,7 @@ namespace Framework.Utility.HtmlHelp
 
         public static string CheckBoxList<EnumType>(this HtmlHelper html, string name)
         {
-            return html.CheckBoxList<EnumType>(name, null, null);
+            return html.CheckBoxList<EnumType>(name, (IEnumerable<SelectListItem>)null, null);
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace Framework.Utility.HtmlHelp
 
         public static string RadioList<EnumType>(this HtmlHelper html, string name)
         {
-            return html.RadioList<EnumType>(name, null, null);
+            return html.RadioList<EnumType>(name, (IEnumerable<SelectListItem>)null, null);
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace Framework.Utility
 
         public static void Show(string msg)
         {
-            ShowScript("alert(" + HttpUtility.JavaScriptStringEncode(msg, true) + ");");
+            ShowScript(alert(msg));
         }
 
         public static void Show(string msg, params object[] args)
@@ -24,7 +24,7 @@ namespace Framework.Utility
         /// </summary>
         public static void ShowAndRedirect(string msg, string url)
         {
-            ShowScript("alert(" + HttpUtility.JavaScriptStringEncode(msg, true) + ");window.location.href=" + HttpUtility.JavaScriptStringEncode(url, true) + ";");
+            ShowScript(alert(msg) + "window.location.href=" + HttpUtility.JavaScriptStringEncode(url, true) + ";");
         }
 
         /// <summary>
@@ -32,12 +32,21 @@ namespace Framework.Utility
         /// </summary>
         public static void ShowAndBack(string msg)
         {
-            ShowScript("alert(" + HttpUtility.JavaScriptStringEncode(msg, true) + ");history.back();");
+            ShowScript(alert(msg) + "history.back();");
         }
 
         public static void ShowAndBack(string msg, params object[] args)
         {
             ShowAndBack(string.Format(msg, args));
+        }
+
+        /// <summary>
+        /// The message goes in as a JavaScript string literal, so quotes and line breaks can't
+        /// break the script.
+        /// </summary>
+        private static string alert(string msg)
+        {
+            return "alert(" + HttpUtility.JavaScriptStringEncode(msg, true) + ");";
         }
 
         /// <summary>

@@ -109,6 +109,8 @@ namespace Framework.Utility.Tests
             state["text"] = "1,x";
             Assert.Equal(new[] { "1", "2" }, state.GetValues("ids"));
             Assert.Equal(new[] { "1,x" }, state.GetValues("text"));
+            state["ids"] = "5";
+            Assert.Equal(new[] { "5" }, state.GetValues("ids"));
 
             state.Add("a", "more");
             Assert.Equal(new[] { "own", "more" }, state.GetValues("a"));
@@ -119,6 +121,7 @@ namespace Framework.Utility.Tests
         public class Model
         {
             public string Name = "Ann";
+            public int[] Picked;
             public int[] Ids { get { return new[] { 3, 4 }; } }
         }
 
@@ -131,6 +134,7 @@ namespace Framework.Utility.Tests
             Assert.Equal("Ann", state["m_Name"]);
             Assert.Equal(new[] { "3", "4" }, state.GetValues("m_Ids"));
             Assert.Equal("Ann", state["Name"]);
+            Assert.Null(state.GetValues("m_Picked"));
         }
     }
 }

@@ -60,8 +60,8 @@ namespace Framework.Utility.EnumHelper
             var result = _map.Keys.Aggregate(new List<long>(), (a, b) =>
                 {
                     // Flag test: with value 5 the keys 1 and 4 match and 2 does not. A key of 0
-                    // always matches.
-                    if ((lv & b) == b)
+                    // matches only the value 0.
+                    if ((lv & b) == b && (b != 0 || lv == 0))
                     {
                         a.Add(b);
                     }
@@ -81,7 +81,7 @@ namespace Framework.Utility.EnumHelper
             var lv = Convert.ToInt64(v);
             return _map.Keys.Aggregate("", (a, b) =>
                 {
-                    if ((lv & b) == b)
+                    if ((lv & b) == b && (b != 0 || lv == 0))
                     {
                         return a + "," + _map[b].Description;
                     }

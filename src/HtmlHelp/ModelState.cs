@@ -87,6 +87,7 @@ namespace Framework.Utility.HtmlHelp
                 //如果是,隔开的int类型数据
                 if (Utils.StrToIntArray(value, ",").Length > 0)
                 {
+                    _nValues.Remove(key);
                     Set<int>(key,Utils.StrToIntArray(value, ","));
                 }
                 else
@@ -176,11 +177,12 @@ namespace Framework.Utility.HtmlHelp
             });
         }
         /// <summary>
-        /// Unlike the string overload, this appends to existing values rather than replacing them,
-        /// and a null sequence throws.
+        /// Unlike the string overload, this appends to existing values rather than replacing them;
+        /// a null sequence leaves them in place.
         /// </summary>
         public void Set(string name, IEnumerable values)
         {
+            if (values == null) return;
             foreach (var v in values)
             {
                 _nValues.Add(name, v.ToString());

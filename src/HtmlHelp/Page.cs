@@ -23,8 +23,8 @@ namespace Framework.Utility.HtmlHelp
         private ErrorAccumulative _errorTips;
         private const string _returnUrlCookieName = "Referrer";
 
-        private const string _modelStateTextLengErrorFormat1 = "{0}的长度不能小于{1}个字符,并且不能超过{2}个字符";
-        private const string _modelStateTextLengErrorFormat2 = "{0}的长度不能超过{1}个字符";
+        private const string _textLengthRangeErrorFormat = "{0}的长度不能小于{1}个字符,并且不能超过{2}个字符";
+        private const string _textMaxLengthErrorFormat = "{0}的长度不能超过{1}个字符";
 
         public void ClientNoStore()
         {
@@ -211,11 +211,11 @@ namespace Framework.Utility.HtmlHelp
                 // A minimum below 1 switches to the message that states only the maximum length.
                 if (minLength < 1)
                 {
-                    AppendError(key, String.Format(_modelStateTextLengErrorFormat2, name, maxLength));
+                    AppendError(key, String.Format(_textMaxLengthErrorFormat, name, maxLength));
                 }
                 else
                 {
-                    AppendError(key, String.Format(_modelStateTextLengErrorFormat1, name, minLength, maxLength));
+                    AppendError(key, String.Format(_textLengthRangeErrorFormat, name, minLength, maxLength));
                 }
                 return false;
             }

@@ -14,56 +14,56 @@ namespace Framework.Utility.HtmlHelp
     {
         private ModelState()
         {
-            _nValues = new NameValueCollection();
+            _values = new NameValueCollection();
         }
-        private NameValueCollection _oformValues;
-        private NameValueCollection _oqueryValues;
+        private NameValueCollection _formValues;
+        private NameValueCollection _queryValues;
         public ModelState(NameValueCollection formValues, NameValueCollection queryValues)
             : this()
         {
-            _oformValues = formValues;
-            _oqueryValues = queryValues;
+            _formValues = formValues;
+            _queryValues = queryValues;
         }
 
-        private NameValueCollection _nValues;
+        private NameValueCollection _values;
 
         public string GetValue(string name)
         {
             // Presence is tested with GetValues, so a key set through this store wins even when
             // the form also carries it.
-            string[] v = _nValues.GetValues(name);
+            string[] v = _values.GetValues(name);
             if (v != null)
-                return _nValues[name];
+                return _values[name];
             else
-                return _oformValues[name] ?? _oqueryValues[name];
+                return _formValues[name] ?? _queryValues[name];
         }
         /// <summary>
         /// 仅从post请求中获取
         /// </summary>
         public string GetValueForm(string name)
         {
-            return _oformValues[name];
+            return _formValues[name];
         }
         /// <summary>
         /// 仅从get请求中获取
         /// </summary>
         public string GetValueQuery(string name)
         {
-            return _oqueryValues[name];
+            return _queryValues[name];
         }
         public string[] GetValues(string name)
         {
             // Whole arrays fall through, so values from different sources are never merged under
             // one name.
-            return _nValues.GetValues(name) ?? _oformValues.GetValues(name) ?? _oqueryValues.GetValues(name);
+            return _values.GetValues(name) ?? _formValues.GetValues(name) ?? _queryValues.GetValues(name);
         }
         public string[] GetValuesQuery(string name)
         {
-            return _oqueryValues.GetValues(name);
+            return _queryValues.GetValues(name);
         }
         public string[] GetValuesForm(string name)
         {
-            return _oformValues.GetValues(name);
+            return _formValues.GetValues(name);
         }
 
         public void Add(string name, params string[] values)
@@ -73,7 +73,7 @@ namespace Framework.Utility.HtmlHelp
             if (values == null || values.Length < 1) return;
             foreach (string c in values)
             {
-                _nValues.Add(name, c);
+                _values.Add(name, c);
             }
         }
         public string this[string key]
@@ -87,7 +87,7 @@ namespace Framework.Utility.HtmlHelp
                 //如果是,隔开的int类型数据
                 if (Utils.StrToIntArray(value, ",").Length > 0)
                 {
-                    _nValues.Remove(key);
+                    _values.Remove(key);
                     Set<int>(key,Utils.StrToIntArray(value, ","));
                 }
                 else
@@ -111,10 +111,10 @@ namespace Framework.Utility.HtmlHelp
         public void Set(string name, params string[] values)
         {
             if (values == null || values.Length < 1) return;
-            _nValues.Set(name, values[0]);
+            _values.Set(name, values[0]);
             for (int i = 1; i < values.Length; i++)
             {
-                _nValues.Add(name, values[i]);
+                _values.Add(name, values[i]);
             }
         }
         /// <summary>
@@ -185,14 +185,14 @@ namespace Framework.Utility.HtmlHelp
             if (values == null) return;
             foreach (var v in values)
             {
-                _nValues.Add(name, v.ToString());
+                _values.Add(name, v.ToString());
             }
         }
         public void Set<T>(string name, IEnumerable<T> values)
         {
             foreach (var v in values)
             {
-                _nValues.Add(name, v.ToString());
+                _values.Add(name, v.ToString());
             }
         }
     }

@@ -101,36 +101,36 @@ namespace Framework.Utility
 
         private static string GetRandomNumber(int n)
         {
-            string rez = "";
+            string result = "";
             int number_len = ValidateImage.number.Length;
             for (int i = 0; i < n; i++)
             {
                 int ran = rd.Next(0, number_len);
-                rez += ValidateImage.number[ran].ToString();
+                result += ValidateImage.number[ran].ToString();
             }
-            return rez;
+            return result;
         }
 
         private static string GetRandomUpperCase(int n)
         {
-            string rez = "";
-            int letter_len = ValidateImage.letter.Length;
+            string result = "";
+            int letter_len = ValidateImage.upperLetter.Length;
             for (int i = 0; i < n; i++)
             {
                 int ran = rd.Next(0, letter_len);
-                rez += letter[ran].ToString();
+                result += upperLetter[ran].ToString();
             }
-            return rez;
+            return result;
         }
 
         private static string GetRandomLowerCase(int n)
         {
             string result = "";
-            int letter_len = ValidateImage.letter2.Length;
+            int letter_len = ValidateImage.lowerLetter.Length;
             for (int i = 0; i < n; i++)
             {
                 int iran = rd.Next(0, letter_len);
-                result += letter2[iran].ToString();
+                result += lowerLetter[iran].ToString();
             }
             return result;
         }
@@ -177,9 +177,9 @@ namespace Framework.Utility
             gp = Graphics.FromImage(bit);
             // An angle of 90 degrees runs the gradient from backBegin at the top to backEnd at the
             // bottom.
-            LinearGradientBrush bush = new LinearGradientBrush(new Rectangle(0, 0, iWidth, iHeight), backBegin, backEnd, 90f);
-            gp.FillRectangle(bush, 0, 0, iWidth, iHeight);
-            bush.Dispose();
+            LinearGradientBrush brush = new LinearGradientBrush(new Rectangle(0, 0, iWidth, iHeight), backBegin, backEnd, 90f);
+            gp.FillRectangle(brush, 0, 0, iWidth, iHeight);
+            brush.Dispose();
             //(5,2)的坐标是以往试验得出来的，就是让字符串能够在图片中间画出来
             gp.DrawString(str, f, Brushes.White, 5, 2);
             f.Dispose();
@@ -289,8 +289,8 @@ namespace Framework.Utility
         /// code.
         /// </summary>
         static string number = "23456789";
-        static string letter = "ABCDEFGHJKMNPQRSTUVWXYZ";
-        static string letter2 = "abcdefghjkmnpqrstuvwxyz";
+        static string upperLetter = "ABCDEFGHJKMNPQRSTUVWXYZ";
+        static string lowerLetter = "abcdefghjkmnpqrstuvwxyz";
         #endregion
     }
 }

@@ -22,7 +22,7 @@ namespace Framework.Utility.HtmlHelp
             Dispose(true);
         }
 
-        protected virtual void Dispose(bool dispoing)
+        protected virtual void Dispose(bool disposing)
         {
             // The flag keeps the closing tag to one write, even when EndForm is followed by
             // Dispose.

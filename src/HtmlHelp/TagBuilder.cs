@@ -26,13 +26,13 @@ namespace Framework.Utility.HtmlHelp
         /// <summary>
         /// <
         /// </summary>
-        private const string bengin = "<";
+        private const string begin = "<";
 
         private StringBuilder htmlBuilder = new StringBuilder();
         public TagBuilder(string name)
         {
             this.name = name;
-            htmlBuilder.Append(bengin);
+            htmlBuilder.Append(begin);
             htmlBuilder.Append(this.name);
         }
 

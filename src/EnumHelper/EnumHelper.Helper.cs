@@ -59,9 +59,7 @@ namespace Framework.Utility.EnumHelper
             var _map = fetchOrCreateEnumMap(t);
             var result = _map.Keys.Aggregate(new List<long>(), (a, b) =>
                 {
-                    // Flag test: with value 5 the keys 1 and 4 match and 2 does not. A key of 0
-                    // matches only the value 0.
-                    if ((lv & b) == b && (b != 0 || lv == 0))
+                    if (hasFlag(lv, b))
                     {
                         a.Add(b);
                     }
@@ -81,13 +79,22 @@ namespace Framework.Utility.EnumHelper
             var lv = Convert.ToInt64(v);
             return _map.Keys.Aggregate("", (a, b) =>
                 {
-                    if ((lv & b) == b && (b != 0 || lv == 0))
+                    if (hasFlag(lv, b))
                     {
                         return a + "," + _map[b].Description;
                     }
                     return a;
                 }).TrimStart(',');
 
+        }
+
+        /// <summary>
+        /// Flag test: with value 5 the keys 1 and 4 match and 2 does not. A key of 0 matches only
+        /// the value 0.
+        /// </summary>
+        private static bool hasFlag(long value, long key)
+        {
+            return (value & key) == key && (key != 0 || value == 0);
         }
 
         private Dictionary<long, EnumItem> fetchOrCreateEnumMap(Type t)
